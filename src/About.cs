@@ -117,7 +117,7 @@ namespace x264Gui
 			this.Version.Text = informations[1];
 			this.Author.Text = informations[2];
 			this.WebSite.Text = informations[3];
-			this.WebSite.Links.Add(0,0,"www."+informations[3]);
+			this.WebSite.Links.Add(0,informations[3].Length,"www."+informations[3]);
 			this.Informations.Text = "A simple GUI for the x264 codec. With support for job"+
 				"\nqueues, profiles, 10bit binaries and zones."+
 				"\n\nThis version works with the rev "+informations[4]+" built by build_maker_01 and"+

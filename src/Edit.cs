@@ -483,9 +483,9 @@ namespace x264Gui
 			if (String.IsNullOrEmpty(x264Help)) openX264Help.Enabled = false;
 			loadView();
 			this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
-			// A link of length 0 carries the URL as LinkData for the click handler without
-			// underlining any text.
-			openMeWikix264.Links.Add(0, 0, "http://mewiki.project357.com/wiki/X264_Settings");
+			// The link spans the whole label, so any click on its text carries the URL as LinkData
+			// to the click handler.
+			openMeWikix264.Links.Add(0, openMeWikix264.Text.Length, "http://mewiki.project357.com/wiki/X264_Settings");
 		}
 		
 		/// <summary>

@@ -28,7 +28,7 @@ namespace x264Gui
 		private static string oldFile = "";
 		private static string newFile = "";
 		private static string patchFolder = "";
-		private static string xdelta3 = Application.StartupPath + "\\tools\\xdelta3\\";
+		private static string xdelta3 = Path.Combine(Application.StartupPath, "tools", "xdelta3") + Path.DirectorySeparatorChar;
 		
 		protected override void Dispose( bool disposing )
 		{

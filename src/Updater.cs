@@ -57,9 +57,9 @@ namespace x264Gui
 					if (x264GuiR.Substring(l, 1) == ":")
 					{
 						subRevG = int.Parse(x264GuiR.Substring(0, l));
-						// GUI versions look like "G:R:B", and only one digit after the first colon
-						// is read, so "1:2:7" gives 1, 2 and 7.
-						subRevR = int.Parse(x264GuiR.Substring(l + 1, 1));
+						// GUI versions look like "G:R:B", and the whole number after the first
+						// colon is read, so "1:10:7" gives 1, 10 and 7.
+						subRevR = int.Parse(x264GuiR.Substring(l + 1).Split(':')[0]);
 						break;
 					}
 				}
@@ -77,11 +77,11 @@ namespace x264Gui
 					if (x264GuiV.Substring(l, 1) == ":")
 					{
 						revGT = int.Parse(x264GuiV.Substring(0, l));
-						revRT = int.Parse(x264GuiV.Substring(l + 1, 1));
+						revRT = int.Parse(x264GuiV.Substring(l + 1).Split(':')[0]);
 						break;
 					}
 				}
-				for (s = l + 1; s < x264GuiR.Length; s = s + 1)
+				for (s = l + 1; s < x264GuiV.Length; s = s + 1)
 				{
 					if (x264GuiV.Substring(s, 1) == ":")
 					{
