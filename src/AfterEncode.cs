@@ -33,7 +33,7 @@ namespace x264Gui
 					}
 				case "Stand-By":
 					{
-						Process.Start("rundll32.exe", "powrprof.dll, SetSuspendState");
+						Application.SetSuspendState(PowerState.Suspend, true, true);
 						break;
 					}
 				case "Restart":

@@ -144,7 +144,7 @@ namespace x264Gui
 			// The script picks xdelta3_32b.exe or xdelta3_64b.exe by PROCESSOR_ARCHITECTURE, so
 			// both must sit next to it. Names are set unquoted and quoted at use, so spaces in
 			// them work.
-			string writeLine = "@echo off \nsetlocal ENABLEDELAYEDEXPANSION" +
+			string writeLine = "@echo off \nsetlocal DISABLEDELAYEDEXPANSION" +
 			"\n\nif %PROCESSOR_ARCHITECTURE%==x86 (" +
 			"\n  set xdelta3=xdelta3_32b.exe" +
 			"\n) else (" +

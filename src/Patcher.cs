@@ -191,12 +191,13 @@ namespace x264Gui
 		{
 			try
 			{
-				// PROCESSOR_ARCHITEW6432 is set only for a 32-bit process running on 64-bit
-				// Windows, so a 64-bit process on 64-bit Windows takes the 32-bit branch.
-				Boolean system64Bit = !String.IsNullOrEmpty(Environment.GetEnvironmentVariable("PROCESSOR_ARCHITEW6432"));
+				Boolean system64Bit = Environment.Is64BitOperatingSystem;
 
 			    ProcessStartInfo pcInfo = new ProcessStartInfo();
 				pcInfo.FileName = "cmd.exe";
+				// The console starts in xdelta3's folder and finds it there by its bare name, so a
+				// space in that folder's path never reaches the command line.
+				pcInfo.WorkingDirectory = xdelta3;
 				string commandToExecute;
 				// The patch and script are named after the folder itself; for example D:\p\ep1
 				// gives D:\p\ep1\ep1.vcdiff and ep1.bat.
@@ -216,7 +217,7 @@ namespace x264Gui
 				Process process;
 				if (system64Bit)
 				{
-					commandToExecute = xdelta3 + "xdelta3_64b.exe -e -v -s \"" + oldFile.Trim() + "\" \"" + newFile.Trim() + "\" \"" + outPath.Trim() + "\"";
+					commandToExecute = "xdelta3_64b.exe -e -v -s \"" + oldFile.Trim() + "\" \"" + newFile.Trim() + "\" \"" + outPath.Trim() + "\"";
 					pcInfo.Arguments = "/k" + commandToExecute;
 					// Started without waiting, so the copies and script below are written while
 					// encoding may still be running; /k keeps the console open to show the output.
@@ -225,7 +226,7 @@ namespace x264Gui
 				}
 				else
 				{
-					commandToExecute = xdelta3 + "xdelta3_32b.exe -e -v -s \"" + oldFile.Trim() + "\" \"" + newFile.Trim() + "\" \"" + outPath.Trim() + "\"";
+					commandToExecute = "xdelta3_32b.exe -e -v -s \"" + oldFile.Trim() + "\" \"" + newFile.Trim() + "\" \"" + outPath.Trim() + "\"";
 					pcInfo.Arguments = "/k" + commandToExecute;
 					process = Process.Start(pcInfo);
 					process.Dispose();

@@ -91,20 +91,20 @@ namespace x264Gui
 				}
 				bool avghiUpdateCODEC = false;
 				bool avghiUpdateGUI = false;
-				// R is compared only when G is not greater, so a newer G with an older R still
-				// counts as an update.
+				// R is compared only when G is equal, so a newer G with an older R still counts as
+				// an update and an older G with a newer R does not.
 				if (lastRevG > revG)
 					avghiUpdateCODEC = true;
-				else if (lastRevR > revR)
+				else if (lastRevG == revG && lastRevR > revR)
 					avghiUpdateCODEC = true;
 				else
 					avghiUpdateCODEC = false;
 
 				if (subRevG > revGT)
 					avghiUpdateGUI = true;
-				else if (subRevR > revRT)
+				else if (subRevG == revGT && subRevR > revRT)
 					avghiUpdateGUI = true;
-				else if (lastRevB > revBT)
+				else if (subRevG == revGT && subRevR == revRT && lastRevB > revBT)
 					avghiUpdateGUI = true;
 
 				if (force=="true"&& avghiUpdateGUI == false)

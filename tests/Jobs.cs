@@ -173,18 +173,20 @@ namespace tests
 					y4m.Write(Enumerable.Repeat((byte)(i * 40), 384).ToArray(), 0, 384);
 				}
 			}
-			Script("rundll32.exe", "echo \"$@\" > " + temp + "/stand-by");
+			Script("shutdown.exe", "echo \"$@\" >> " + temp + "/shutdown");
 			MainForm form = new MainForm(new string[] { input });
 			Set(form, "outputBox", output);
 			Set(form, "commandBox", "--preset ultrafast");
-			((ComboBox)Get(form, "afterEncodeBox")).SelectedItem = "Stand-By";
+			((ComboBox)Get(form, "afterEncodeBox")).SelectedItem = "Shutdown";
 			Click(form, "addQueueButton_Click");
 			form.Show();
+			// The box that offers to stop the shutdown is closed, which lets it go on.
+			WhenModal(stop => stop.Close());
 			Click(form, "startButton_Click");
-			Assert.True(WaitFor(() => File.Exists(Path.Combine(temp, "stand-by"))));
+			Assert.True(WaitFor(() => File.Exists(Path.Combine(temp, "shutdown"))));
 			Assert.Contains("V_MPEG4/ISO/AVC", File.ReadAllText(output));
 			Assert.Empty(((ListBox)Get(form, "queueList")).Items);
-			Assert.Equal("powrprof.dll, SetSuspendState\n", File.ReadAllText(Path.Combine(temp, "stand-by")));
+			Assert.Equal("-s -t 120 -f -c Shutdown\n", File.ReadAllText(Path.Combine(temp, "shutdown")));
 			form.Close();
 		}
 
@@ -231,9 +233,16 @@ namespace tests
 			form.Dispose();
 		}
 
-		[Fact]
-		public void PatcherLeavesThePatchBothXdelta3BuildsAndTheScript()
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void PatcherLeavesThePatchBothXdelta3BuildsAndTheScript(bool spaceInProgramPath)
 		{
+			// The program sits beside the tests, or in a folder whose path has a space.
+			string program = spaceInProgramPath ? Path.Combine(temp, "x264Gui install") : start;
+			Directory.CreateDirectory(program);
+			Run("cp", "-r " + Path.Combine(stubs, "tools") + " \"" + program + "\"");
+			typeof(Patcher).GetField("xdelta3", Any).SetValue(null, Path.Combine(program, "tools", "xdelta3") + "/");
 			string folder = Path.Combine(temp, "ep1");
 			Directory.CreateDirectory(folder);
 			File.WriteAllText(Path.Combine(temp, "old.mkv"), string.Concat(Enumerable.Repeat("old video ", 500)));
