@@ -71,12 +71,11 @@ namespace x264Gui
 
 				// Configs is written before the profiles and tools, but loadFromXml selects each
 				// element kind by path, so the order is not needed for reading.
-				XmlNode root2 = xdoc.SelectSingleNode("Root");
-				XmlNode residence = xdoc.CreateNode(XmlNodeType.Element, "Configs", null);
-				XmlAttribute name = xdoc.CreateAttribute("def_directory");
-				name.Value = items.defaultDir;
-				residence.Attributes.Append(name);
-				root2.AppendChild(residence);
+				XmlNode configs = xdoc.CreateNode(XmlNodeType.Element, "Configs", null);
+				XmlAttribute defDirectory = xdoc.CreateAttribute("def_directory");
+				defDirectory.Value = items.defaultDir;
+				configs.Attributes.Append(defDirectory);
+				root.AppendChild(configs);
 				for (int i = 0; i < items.profileName.Count; i += 1)
 				{
 					XmlNode node = xdoc.CreateNode(XmlNodeType.Element, "Profile", null);
@@ -86,7 +85,7 @@ namespace x264Gui
 					att2.Value = items.profileCmd[i].ToString();
 					node.Attributes.Append(att1);
 					node.Attributes.Append(att2);
-					root2.AppendChild(node);
+					root.AppendChild(node);
 				}
 				for (int i = 0; i < items.toolName.Count; i += 1)
 				{
@@ -97,7 +96,7 @@ namespace x264Gui
 					att2.Value = items.toolPath[i].ToString();
 					node.Attributes.Append(att1);
 					node.Attributes.Append(att2);
-					root2.AppendChild(node);
+					root.AppendChild(node);
 				}
 				xdoc.Save(file);
 			}
@@ -123,12 +122,12 @@ namespace x264Gui
 				XmlElement root = xdoc.CreateElement("", "Root", "");
 				xdoc.AppendChild(root);
 
-				XmlNode residence = xdoc.CreateNode(XmlNodeType.Element, "Configs", null);
-				XmlAttribute name = xdoc.CreateAttribute("def_directory");
-				name.Value = "C:\\";
-				residence.Attributes.Append(name);
+				XmlNode configs = xdoc.CreateNode(XmlNodeType.Element, "Configs", null);
+				XmlAttribute defDirectory = xdoc.CreateAttribute("def_directory");
+				defDirectory.Value = "C:\\";
+				configs.Attributes.Append(defDirectory);
 
-				root.AppendChild(residence);
+				root.AppendChild(configs);
 
 				xdoc.Save(strfile);
 			}

@@ -10,7 +10,7 @@ namespace x264Gui
 	/// </summary>
 	static class QueueManager
 	{
-		public static void saveQueueToXml(Queue temp, string path)
+		public static void saveQueueToXml(Queue queue, string path)
 		{
 			try
 			{
@@ -21,18 +21,17 @@ namespace x264Gui
 				XmlElement elem = xdoc.CreateElement("Root");
 				xdoc.AppendChild(elem);
 
-				XmlNode xmlnode = xdoc.SelectSingleNode("Root");
 				// The loop counts queue_com, so queue_name needs at least as many entries.
-				for (int i = 0; i < temp.queue_com.Count; i++)
+				for (int i = 0; i < queue.queue_com.Count; i++)
 				{
 					XmlNode node = xdoc.CreateNode(XmlNodeType.Element, "queue", null);
 					XmlAttribute att1 = xdoc.CreateAttribute("name");
-					att1.Value =  temp.queue_name[i].ToString();
+					att1.Value =  queue.queue_name[i].ToString();
 					XmlAttribute att2 = xdoc.CreateAttribute("command");
-					att2.Value = temp.queue_com[i].ToString();
+					att2.Value = queue.queue_com[i].ToString();
 					node.Attributes.Append(att1);
 					node.Attributes.Append(att2);
-					xmlnode.AppendChild(node);
+					elem.AppendChild(node);
 				}
 				xdoc.Save(path);
 			}
