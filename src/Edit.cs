@@ -581,7 +581,7 @@ namespace x264Gui
                 swap(tmp, tmpNext, items.profileCmd, items.profileName);
 				// Rebuilds the list box from items because swap only changes the data lists.
 				reloadView();
-				profileList.SelectedIndex = (tmp + 1);
+				profileList.SelectedIndex = tmpNext;
                 modified = true;
             }
         }
@@ -658,7 +658,7 @@ namespace x264Gui
                 int tmpNext = tmp + 1;
                 swap(tmp, tmpNext, items.toolName, items.toolPath);
                 reloadView();
-                toolsList.SelectedIndex = (tmp + 1);
+                toolsList.SelectedIndex = tmpNext;
                 modified = true;
             }
         }

@@ -22,7 +22,7 @@ namespace x264Gui
             inputFileDialog.Filter = "Supported files| *.avs; *.mkv; *.mp4; *.avi; *.flv|All files| *.*";
 
             if (inputFileDialog.ShowDialog() == DialogResult.OK)
-                tempname = inputFileDialog.FileName.ToString();
+                tempname = inputFileDialog.FileName;
 
             return tempname;
         }
@@ -42,7 +42,7 @@ namespace x264Gui
             // SaveFileDialog still asks before overwriting an existing file, since OverwritePrompt
             // is left at its default.
             if (outputFileDialog.ShowDialog() == DialogResult.OK)
-                tempname = outputFileDialog.FileName.ToString();
+                tempname = outputFileDialog.FileName;
 
             return tempname;
         }
@@ -60,7 +60,7 @@ namespace x264Gui
             // it.
             statsFileDialog.CheckPathExists = false;
             if (statsFileDialog.ShowDialog() == DialogResult.OK)
-                tempname = statsFileDialog.FileName.ToString();
+                tempname = statsFileDialog.FileName;
 
             return tempname;
         }
@@ -76,7 +76,7 @@ namespace x264Gui
             audioFileDialog.Filter = "Audio files|*.mp3; *.aac; *.flac; *.ogg; *.ac3; *.wav; *.mka; *m4a|All files| *.*";
 
             if (audioFileDialog.ShowDialog() == DialogResult.OK)
-                tempname = audioFileDialog.FileName.ToString();
+                tempname = audioFileDialog.FileName;
 
             return tempname;
         }
@@ -91,7 +91,7 @@ namespace x264Gui
             qpFileDialog.Title = "Select the QP file";
 
             if (qpFileDialog.ShowDialog() == DialogResult.OK)
-                tempname = qpFileDialog.FileName.ToString();
+                tempname = qpFileDialog.FileName;
 
             return tempname;
         }
@@ -106,7 +106,7 @@ namespace x264Gui
             subFileDialog.Title = "Select the sub file";
 
             if (subFileDialog.ShowDialog() == DialogResult.OK)
-                tempname = subFileDialog.FileName.ToString();
+                tempname = subFileDialog.FileName;
 
             return tempname;
         }
@@ -121,7 +121,7 @@ namespace x264Gui
             timecodeFileDialog.Filter = "Txt| *.txt|All files| *.*";
 
             if (timecodeFileDialog.ShowDialog() == DialogResult.OK)
-                tempname = timecodeFileDialog.FileName.ToString();
+                tempname = timecodeFileDialog.FileName;
 
             return tempname;
         }
@@ -137,7 +137,7 @@ namespace x264Gui
             selectFileDialog.Title = "Select the file";
             selectFileDialog.Filter = "Programs| *.exe|All files| *.*";
             if (selectFileDialog.ShowDialog() == DialogResult.OK) 
-                tempname = selectFileDialog.FileName.ToString();
+                tempname = selectFileDialog.FileName;
 
             return tempname;
         }
@@ -149,7 +149,7 @@ namespace x264Gui
             // The dialog has no description, so the user sees no prompt text.
             FolderBrowserDialog selectFolderDialog = new FolderBrowserDialog();
             if (selectFolderDialog.ShowDialog() == DialogResult.OK)
-                tempname = selectFolderDialog.SelectedPath.ToString();
+                tempname = selectFolderDialog.SelectedPath;
 
             return tempname;
         }
