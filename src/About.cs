@@ -86,7 +86,7 @@ namespace x264Gui
 			this.Informations.TabIndex = 5;
 			this.Informations.Text = "";
 
-			// AboutPanel
+			// About
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.ClientSize = new System.Drawing.Size(284, 182);
