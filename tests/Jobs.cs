@@ -238,10 +238,14 @@ namespace tests
 		[InlineData(true)]
 		public void PatcherLeavesThePatchBothXdelta3BuildsAndTheScript(bool spaceInProgramPath)
 		{
-			// The program sits beside the tests, or in a folder whose path has a space.
+			// The program sits beside the tests, where the constructor has laid its tools, or in a
+			// folder whose path has a space.
 			string program = spaceInProgramPath ? Path.Combine(temp, "x264Gui install") : start;
-			Directory.CreateDirectory(program);
-			Run("cp", "-r " + Path.Combine(stubs, "tools") + " \"" + program + "\"");
+			if (spaceInProgramPath)
+			{
+				Directory.CreateDirectory(program);
+				Run("cp", "-r " + Path.Combine(stubs, "tools") + " \"" + program + "\"");
+			}
 			typeof(Patcher).GetField("xdelta3", Any).SetValue(null, Path.Combine(program, "tools", "xdelta3") + "/");
 			string folder = Path.Combine(temp, "ep1");
 			Directory.CreateDirectory(folder);
